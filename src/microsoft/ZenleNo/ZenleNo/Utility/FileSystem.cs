@@ -1,0 +1,222 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Security.Principal;
+using System.Security.AccessControl;
+
+namespace ZenleNo.Utility
+{
+    public class FileSystem
+    {
+        public static bool IsDirectoryWritable(string path)
+        {
+            try
+            {
+                DirectorySecurity dirAccess = Directory.GetAccessControl(path);
+                AuthorizationRuleCollection rules = dirAccess.GetAccessRules(true, true, typeof(SecurityIdentifier));
+                WindowsIdentity identity = WindowsIdentity.GetCurrent();
+                WindowsPrincipal principal = new WindowsPrincipal(identity);
+
+                foreach (FileSystemAccessRule rule in rules)
+                {
+                    if ((rule.FileSystemRights & FileSystemRights.Write) == FileSystemRights.Write ||
+                        (rule.FileSystemRights & FileSystemRights.Modify) == FileSystemRights.Modify)
+                    {
+                        if (principal.IsInRole(rule.IdentityReference.Value))
+                        {
+                            if (rule.AccessControlType == AccessControlType.Allow)
+                                return true;
+                        }
+                    }
+                }
+
+                return false;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                Console.WriteLine("FileSystem.IsDirectoryWritable Error: Access denied to the directory " + path);
+                return false;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("FileSystem.IsDirectoryWritable Error: " + e.Message);
+                return false;
+            }
+        }
+
+
+        public static bool ZipFolder(string folder, string filename, out string error)
+        {
+            error = string.Empty;
+            try
+            {
+                if (string.IsNullOrEmpty(folder) || string.IsNullOrEmpty(filename))
+                {
+                    error = "folder path or filename are empty";
+                    return false;
+                }
+
+                if (!Directory.Exists(folder))
+                {
+                    error = "The " + folder + " is missing";
+                    return false;
+                }
+
+                if (File.Exists(filename))
+                    File.Delete(filename);
+
+                System.IO.Compression.ZipFile.CreateFromDirectory(folder, filename, System.IO.Compression.CompressionLevel.Optimal, true);
+
+                return true;
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+
+                Logger.Log(Logger.Level.Fatal, string.Format("FileSystem.ZipFolder - Error: Could not zip the folder {0}. {1}", folder, ex), Error.GetErrorId(Error.ErrorsEnum.CouldNotBackupFolder));
+            }
+
+            return false;
+        }
+
+        public static bool ExtractZipIntoFolder(string filename, string folder, out string error)
+        {
+            error = string.Empty;
+            try
+            {
+                if (string.IsNullOrEmpty(folder) || string.IsNullOrEmpty(filename))
+                {
+                    error = "folder path or filename are empty";
+                    return false;
+                }
+
+                if (!Directory.Exists(folder))
+                {
+                    Directory.CreateDirectory(folder);
+                }
+
+                if (!File.Exists(filename))
+                {
+                    error = "The " + filename + " is missing";
+                    return false;
+                }
+
+
+                System.IO.Compression.ZipFile.ExtractToDirectory(filename, folder, System.Text.Encoding.UTF8);
+
+                Task waiter = Task.Run(() =>
+                {
+                    Task.Delay(4000);
+                });
+                waiter.Wait();
+
+                if (!Directory.Exists(folder))
+                {
+                    error = "The target " + folder + " is missing";
+                    return false;
+                }
+
+                return true;
+            }
+            catch (Exception ex)
+            {
+                if (ex.Message.Contains("already exists") || ex.Message.Contains("כבר קיים"))
+                    return true;
+
+                error = ex.Message;
+                Logger.Log(Logger.Level.Fatal, string.Format("FileSystem.ZipFolder - Error: Could not zip the folder {0}. {1}", folder, ex), Error.GetErrorId(Error.ErrorsEnum.CouldNotBackupFolder));
+            }
+
+            return false;
+        }
+
+        public static string GetParentFolder(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+                return string.Empty;
+
+            string parent = string.Empty;
+            string[] folders = path.Split('\\');
+            for (int i = 0; i < folders.Length - 1; i++)
+            {
+                parent += folders[i] + "\\";
+            }
+
+            return parent;
+        }
+
+        public static bool RemoveFolderContent(string originalFolders)
+        {
+            if (Directory.Exists(originalFolders))
+            {
+                var filePaths = Directory.GetFiles(originalFolders);
+                foreach (var file in filePaths)
+                {
+                    try
+                    {
+                        System.IO.File.SetAttributes(file, System.IO.FileAttributes.Normal);
+                        System.IO.File.Delete(file);
+                    }
+                    catch { }
+                }
+                string[] directories = Directory.GetDirectories(originalFolders);
+                foreach (var dir in directories)
+                {
+                    try
+                    {
+                        Directory.Delete(dir, true);
+                    }
+                    catch { }
+                }
+            }
+            return true;
+        }
+
+        public static bool AddPermissionsToFileOrDir(string path, FileSystemRights perms = FileSystemRights.Modify)
+        {
+            if (!File.Exists(path) && !Directory.Exists(path))
+            {
+                Logger.Log(Logger.Level.Fatal, "FileSystem.AddPermissionsToFile - Error: Could modify ACL for " + path + ".", Error.GetErrorId(Error.ErrorsEnum.FileNotfound));
+                return false;
+            }
+            try
+            {
+                if (File.Exists(path))
+                {
+                    // Get a FileSecurity object that represents the current ACL.
+                    FileSecurity fileAcl = File.GetAccessControl(path);
+                    // Make a new rule for Everyone with the requested rights.
+                    FileSystemAccessRule newRule = new FileSystemAccessRule(new
+                                        SecurityIdentifier(WellKnownSidType.WorldSid, null), perms, AccessControlType.Allow);
+
+                    // Add the new rule to our ACL.
+                    fileAcl.AddAccessRule(newRule);
+                    File.SetAccessControl(path, fileAcl);
+
+                    return true;
+                }
+                else if (Directory.Exists(path))
+                {
+                    // Get a DirectorySecurity object that represents the current ACL.
+                    DirectorySecurity fileAcl = Directory.GetAccessControl(path);
+                    // Make a new rule for Everyone with the requested rights.
+                    FileSystemAccessRule newRule = new FileSystemAccessRule(new
+                                        SecurityIdentifier(WellKnownSidType.WorldSid, null), perms, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
+
+                    // Add the new rule to our ACL.
+                    fileAcl.AddAccessRule(newRule);
+                    Directory.SetAccessControl(path, fileAcl);
+
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(Logger.Level.Fatal, "FileSystem.AddPermissionsToFile - Error: Could modify ACL for " + path + ".", ex, Error.GetErrorId(Error.ErrorsEnum.FileNotfound));
+            }
+
+            return false;
+        }
+    }
+}
