@@ -9,7 +9,7 @@ using static ZenleNo.Utility.Error.ErrorsEnum;
 using static ZenleNo.Utility.FileSystem;
 using static ZenleNo.Utility.Logger;
 using static ZenleNo.Utility.Logger.Level;
-using static ZenleNo.Utility.OSCounters;
+using static ZenleNo.Utility.OS;
 
 namespace ZenleNo
 {

@@ -43,7 +43,7 @@ namespace ZenleNo.Utility
         public static string UpgradeFileDownloadLink { get; private set; }
 
         public static string CertPassword { get; private set; } =
-            "<CERT_PASSWORD_CIPHERTEXT>";
+            "qzm5UYradqZztU20cOj4WK+gUvyrny+zgk0oyW1AT6cQA5r2AbtDeJvVfxO2v1nWrqgzX56odzi6xCcTkF7/FnTS4Qxvl9xfBBaoQupxg9E7JbFwVe661CD312SgR4zHsUwbqdXk8w2CDteGxMv7TIeznAxAotQF/sX3yKfNbBQ=";
 
         /// <summary>
         /// Zip file that downloaded from UpgradeFileDownloadLink
@@ -216,8 +216,8 @@ namespace ZenleNo.Utility
 
             // Prepare cert password
             string certPass =
-                "<CERT_KEY_CIPHERTEXT>";
-            string reversePass = Cryptor.DecryptRijndael(certPass, Cryptor.Decrypt64("<PASSPHRASE_BASE64>"));
+                "DHulzDuYyJKi83VGdDpXbgGw2dCHQMciD+7eoJkasTRH64t7fd3IyV2xNsAfRetP+gy11HJLpF/1s2ts8yVoavUv9ykKPT2fTzPoRIe0Sn89LMr7N2ax7IVcKaf0X95C";
+            string reversePass = Cryptor.DecryptRijndael(certPass, Cryptor.Decrypt64("WmVubGVObyB1cGdyYWRlIHBhc3NwaHJhc2UgNy41MA=="));
             var t = "";
             t = Cryptor.DecryptRijndael(CertPassword, reversePass);
             CertPassword = t.Substring(t.Length - 4);
