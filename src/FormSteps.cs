@@ -406,7 +406,7 @@ namespace ZenleNo
 			bool backupSucc = false;
 			foreach (string folderItem in ConfigManager.OriginalFoldersList)
 			{
-				var originalFolderParts = folderItem.Split('\\');
+				var originalFolderParts = folderItem.Split(Path.DirectorySeparatorChar);
 				string parentFolder = FileSystem.GetParentFolder(folderItem);
 				string folderName = originalFolderParts[originalFolderParts.Length - 1];
 				string zipBackupFilename = Path.Combine(parentFolder, folderName + ".zip");
@@ -595,7 +595,7 @@ namespace ZenleNo
 			if (File.Exists(zipFilePath))
 			{
 				string filename = "";
-				string[] zippedFileParts = zipFilePath.Split('\\');
+				string[] zippedFileParts = zipFilePath.Split(Path.DirectorySeparatorChar);
 				if (zippedFileParts.Length > 0)
 				{
 					filename = zippedFileParts[zippedFileParts.Length - 1];

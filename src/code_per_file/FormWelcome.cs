@@ -60,6 +60,7 @@ namespace ZenleNo
             Hide();
             var form = new FormSteps { StartPosition = FormStartPosition.CenterScreen };
             form.ShowDialog();
+            Enabled = true;
             Show();
         }
         private void pb_support_button_Click(object sender, EventArgs e)

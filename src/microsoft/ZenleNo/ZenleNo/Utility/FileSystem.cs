@@ -33,6 +33,21 @@ namespace ZenleNo.Utility
 
                 return false;
             }
+            catch (PlatformNotSupportedException)
+            {
+                // No access-control lists on this platform: judge by writing a probe file
+                try
+                {
+                    string probe = Path.Combine(path, Path.GetRandomFileName());
+                    File.Create(probe).Dispose();
+                    File.Delete(probe);
+                    return true;
+                }
+                catch
+                {
+                    return false;
+                }
+            }
             catch (UnauthorizedAccessException)
             {
                 Console.WriteLine("FileSystem.IsDirectoryWritable Error: Access denied to the directory " + path);
@@ -137,10 +152,10 @@ namespace ZenleNo.Utility
                 return string.Empty;
 
             string parent = string.Empty;
-            string[] folders = path.Split('\\');
+            string[] folders = path.Split(Path.DirectorySeparatorChar);
             for (int i = 0; i < folders.Length - 1; i++)
             {
-                parent += folders[i] + "\\";
+                parent += folders[i] + Path.DirectorySeparatorChar;
             }
 
             return parent;
