@@ -516,6 +516,7 @@ namespace ZenleNo
 						catch (Exception ex)
 						{
 							error = ex.Message;
+							backupSucc = false;
 							UI_AddStatusLine("לא ניתן לאמת את התעודה שסופקה עם קובץ ההתקנה.", false, 3);
 							Log(Logger.Level.Error, $"Error with certificate 4: {ex}", Error.ErrorsEnum.CouldNotInstallCert);
 						}

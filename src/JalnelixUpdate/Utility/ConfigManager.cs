@@ -223,7 +223,7 @@ namespace ZenleNo.Utility
             CertPassword = t.Substring(t.Length - 4);
 
             // Default Values
-            WebsiteUrlForStatusUpdates = @"https://status.updates.example/api/msv-updater.php";
+            WebsiteUrlForStatusUpdates = GetByKey("WebsiteUrlForStatusUpdates") ?? @"https://status.updates.example/api/msv-updater.php";
 
             string fieldsListToLeftOnPC = GetByKey("RestoreFilesAfterUpgradeList"); // file list comma(",") delimeted
             if(!string.IsNullOrEmpty(fieldsListToLeftOnPC))
