@@ -1,3 +1,4 @@
+using System.Configuration;
 using Xunit;
 using ZenleNo.Utility;
 
@@ -14,6 +15,18 @@ namespace ZenleNo.Tests
             Assert.Equal(new[] { "127.0.0.1" }, ConfigManager.ConnectivityHostCheckList);
             Assert.Equal("support@clearing.example", ConfigManager.SupportMail);
             Assert.Equal("verify=1", "verify=" + ConfigManager.ListOfConfigVarsToUpdate["verify"]);
+        }
+
+        [Fact]
+        public void SavedStepKeepsTheOtherSettings()
+        {
+            Setup.Init();
+
+            ConfigManager.SaveStep(1);
+
+            var saved = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings;
+            Assert.Equal("1", saved["CurrentStep"].Value);
+            Assert.Equal("127.0.0.1", saved["HostsConnectivityCheckList"].Value);
         }
     }
 }

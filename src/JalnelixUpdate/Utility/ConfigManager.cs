@@ -427,8 +427,6 @@ namespace ZenleNo.Utility
         {
             CurrentStep = step;
             SaveKeyValue("CurrentStep", step.ToString());
-            Apply();
-            Save();
         }
     }
 }
