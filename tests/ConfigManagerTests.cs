@@ -14,7 +14,7 @@ namespace ZenleNo.Tests
             Assert.Equal("Jd75", ConfigManager.CertPassword);
             Assert.Equal(new[] { "127.0.0.1" }, ConfigManager.ConnectivityHostCheckList);
             Assert.Equal("support@clearing.example", ConfigManager.SupportMail);
-            Assert.Equal("verify=1", "verify=" + ConfigManager.ListOfConfigVarsToUpdate["verify"]);
+            Assert.Equal("1", ConfigManager.ListOfConfigVarsToUpdate["verify"]);
         }
 
         [Fact]
