@@ -443,7 +443,7 @@ namespace ZenleNo
 				string[] filenameParts = ConfigManager.DownloadedUpgradeZipFile.Split(new char[] { '.' });
 				if (filenameParts.Length > 0)
 				{
-					extractFolderUniqueName = filenameParts[0];
+					extractFolderUniqueName = Path.Combine(parentFolder.FullName, Path.GetFileNameWithoutExtension(ConfigManager.DownloadedUpgradeZipFile));
 				}
 				ConfigManager.UpgradeDownloadedExtractedFolder = extractFolderUniqueName;
 				ConfigManager.SaveKey("UpgradeDownloadedExtractedFolder", ConfigManager.UpgradeDownloadedExtractedFolder);

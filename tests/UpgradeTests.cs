@@ -30,7 +30,8 @@ namespace ZenleNo.Tests
 
         public string MakePackage(string password, int fromDays, int toDays)
         {
-            string folder = Setup.NewFolder();
+            string folder = Path.Combine(Setup.NewFolder(), "v7.50");
+            Directory.CreateDirectory(folder);
             string setupExe = Path.Combine(folder, "setup.exe");
             File.WriteAllText(setupExe, "installer");
             string package = Path.Combine(folder, "Jalnelix_Desktop_Setup.zip");
@@ -85,6 +86,7 @@ namespace ZenleNo.Tests
             {
                 var args = new object[] { null };
                 Assert.Equal(valid, (bool)Call(form, "AssessCertificate", args));
+                Assert.Equal(ConfigManager.DownloadedUpgradeZipFile.Substring(0, ConfigManager.DownloadedUpgradeZipFile.Length - 4), ConfigManager.UpgradeDownloadedExtractedFolder);
                 Assert.Equal(password != UpgradeServer.CertPassword, !string.IsNullOrEmpty((string)args[0]));
             }
         }
