@@ -91,9 +91,9 @@ namespace ZenleNo.Stubs
 
         /// <summary>
         /// Zips a self-signed certificate with its private key (PKCS#12 written by Mono's makecert, which Mono reads)
-        /// and the installer into the upgrade package.
+        /// and the installer into the upgrade package; fillerBytes random bytes in data1.cab give it a real package's size.
         /// </summary>
-        public static void MakePackage(string packageFile, string setupExe, string password, DateTime notBefore, DateTime notAfter)
+        public static void MakePackage(string packageFile, string setupExe, string password, DateTime notBefore, DateTime notAfter, int fillerBytes = 0)
         {
             string folder = packageFile + "_content";
             Directory.CreateDirectory(folder);
@@ -108,6 +108,12 @@ namespace ZenleNo.Stubs
             if (!File.Exists(pfx))
                 throw new InvalidOperationException("makecert did not write " + pfx);
             File.Copy(setupExe, Path.Combine(folder, "setup.exe"), true);
+            if (fillerBytes > 0)
+            {
+                var filler = new byte[fillerBytes];
+                new Random().NextBytes(filler);
+                File.WriteAllBytes(Path.Combine(folder, "data1.cab"), filler);
+            }
             File.Delete(packageFile);
             ZipFile.CreateFromDirectory(folder, packageFile);
             Directory.Delete(folder, true);
@@ -123,7 +129,7 @@ namespace ZenleNo.Stubs
             int port = int.Parse(args[0]);
             string folder = args[1];
             string package = Path.Combine(folder, "Desktop_Setup.zip");
-            MakePackage(package, Path.Combine(folder, "setup.exe"), CertPassword, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(30));
+            MakePackage(package, Path.Combine(folder, "setup.exe"), CertPassword, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(30), 101000000);
             using (new UpgradeServer(port, package, Path.Combine(folder, "reports.log")))
             {
                 Console.WriteLine("Upgrade server stand-in on http://127.0.0.1:" + port + "/");
