@@ -41,6 +41,18 @@ namespace ZenleNo.Tests
         }
 
         [Fact]
+        public void RestoreOverFilesStillThereBringsThemBack()
+        {
+            string zip = Backup();
+            string history = Path.Combine(folder, "HISTWIN.MSV");
+            File.WriteAllText(history, "changed by the upgrade");
+
+            Assert.True(FileSystem.ExtractZipIntoFolder(zip, FileSystem.GetParentFolder(folder), out string error), error);
+
+            Assert.Equal("HISTWIN.MSV of customer 4711", File.ReadAllText(history));
+        }
+
+        [Fact]
         public void PermissionsCheckReadsCustomerOfWritableFolder()
         {
             using (var form = new FormSteps())

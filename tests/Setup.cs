@@ -11,15 +11,15 @@ using ZenleNo.Utility;
 namespace ZenleNo.Tests
 {
     /// <summary>
-    /// Lays the two files ConfigManager checks for in the working folder, so that its start
+    /// Lays the two files ConfigManager checks for in the program's folder, so that its start
     /// reads this assembly's App.config instead of writing a template and restarting the process.
     /// </summary>
     static class Setup
     {
         static Setup()
         {
-            File.WriteAllText(Process.GetCurrentProcess().MainModule.ModuleName + ".Config", "<configuration />");
-            File.WriteAllText(ConfigManager.LogConfigFileName, Stringz.ConfigLogger);
+            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Process.GetCurrentProcess().MainModule.ModuleName + ".Config"), "<configuration />");
+            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigManager.LogConfigFileName), Stringz.ConfigLogger);
             ConfigManager.GetInstance();
         }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using Xunit;
 using ZenleNo.Stubs;
@@ -95,9 +96,10 @@ namespace ZenleNo.Tests
         public void StunnelGetsNewVariablesThenFallBack()
         {
             string stunnel = Path.Combine(folder, "stunnel.conf");
+            File.AppendAllLines(stunnel, new[] { "verifyChain = yes", "; connect through the proxy" });
 
             Assert.True(CustomExternalResources.AlterConfigurationFile(stunnel, ConfigManager.ListOfConfigVarsToUpdate, out string error));
-            Assert.Equal(new[] { "client = yes", "[https]", "accept = localhost:555", "connect = desk.clearing.example", "verify = 1", "CAfile = ca.pem" },
+            Assert.Equal(new[] { "client = yes", "[https]", "accept = localhost:555", "connect = desk.clearing.example", "verify = 1", "CAfile = ca.pem", "verifyChain = yes", "; connect through the proxy" },
                 File.ReadAllLines(stunnel));
 
             ConfigManager.OriginalFoldersList = new List<string> { folder };
@@ -142,6 +144,28 @@ namespace ZenleNo.Tests
             Assert.Equal("4711", fields["CompanyId"]);
             Assert.Equal(1, fields["Status"]);
             Assert.Equal("{\"Result\":1}", Network.SendWebRequestJson(ConfigManager.WebsiteUrlForStatusUpdates + "?m=track", report, "POST", null, out HttpStatusCode status));
+        }
+
+        [Fact]
+        public void PostCarriesHeadersAndServerStatus()
+        {
+            string url = "http://127.0.0.1:18752/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            var headers = new WebHeaderCollection { { HttpRequestHeader.Authorization, "Bearer 4711" } };
+            HttpStatusCode status = HttpStatusCode.OK;
+
+            var post = Task.Run(() => Network.SendWebRequestJson(url, "{}", "POST", headers, out status));
+            var context = listener.GetContext();
+            string authorization = context.Request.Headers["Authorization"];
+            context.Response.StatusCode = (int)HttpStatusCode.Forbidden;
+            context.Response.Close();
+            post.Wait();
+            listener.Close();
+
+            Assert.Equal("Bearer 4711", authorization);
+            Assert.Equal(HttpStatusCode.Forbidden, status);
         }
     }
 }

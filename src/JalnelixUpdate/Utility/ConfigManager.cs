@@ -160,7 +160,7 @@ namespace ZenleNo.Utility
 
             // in case none of the original folders are exists, set the default
             if (OriginalFoldersList == null || OriginalFoldersList.Count == 0)
-                OriginalFoldersList = new List<string>() {OriginalFolders};
+                OriginalFoldersList = new List<string>() {@"C:\Program Files (x86)\BCCLTD"};
 
             BackupFileLocation = GetByKey("BackupFileLocation");
 
@@ -333,13 +333,13 @@ namespace ZenleNo.Utility
 
         public bool IsMainConfigFileExists()
         {
-            bool fileExists = File.Exists(Process.GetCurrentProcess().MainModule.ModuleName + ".Config");
+            bool fileExists = File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Process.GetCurrentProcess().MainModule.ModuleName + ".Config"));
             return fileExists;
         }
 
         public bool IsLogConfigFileExists()
         {
-            bool fileExists = File.Exists(LogConfigFileName);
+            bool fileExists = File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LogConfigFileName));
             return fileExists;
         }
 
@@ -350,7 +350,7 @@ namespace ZenleNo.Utility
                 try
                 {
                     string progName = Process.GetCurrentProcess().MainModule.ModuleName;
-                    using (FileStream fs = File.Create(progName + ".Config"))
+                    using (FileStream fs = File.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, progName + ".Config")))
                     {
                         var data = new UTF8Encoding(true).GetBytes(
                         "<?xml version=\"1.0\" encoding=\"utf-8\" ?>\r\n" +
@@ -399,7 +399,7 @@ namespace ZenleNo.Utility
             {
                 try
                 {
-                    using (FileStream fs = File.Create(LogConfigFileName))
+                    using (FileStream fs = File.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LogConfigFileName)))
                     {
                         var data = Encoding.UTF8.GetBytes(Stringz.ConfigLogger);
                         fs.Write(data, 0, data.Length);
@@ -408,7 +408,9 @@ namespace ZenleNo.Utility
                 catch { }
             }
 
-            RestartService();
+            // Start anew only with both files in place, else the new process would fail the same way
+            if (IsMainConfigFileExists() && IsLogConfigFileExists())
+                RestartService();
         }
 
         public static void RestartService()

@@ -120,7 +120,7 @@ namespace ZenleNo.Utility
                     md5.ComputeHash(Encoding.UTF8.GetBytes(value));
                     hash = md5.Hash;
                 }
-                _md5HashFromString = Encoding.UTF8.GetString(hash);
+                _md5HashFromString = BitConverter.ToString(hash).Replace("-", string.Empty).ToLowerInvariant();
             }
             catch
             {

@@ -225,8 +225,10 @@ namespace ZenleNo.Utility
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
+                Logger.Log(Logger.Level.Error, $"SetFallBackSolutionForFailedUpgrade. Cannot set verify in stunnel.conf, Error: {e}",
+                    Error.GetErrorId(Error.ErrorsEnum.MallformedConfiguration));
             }
         }
 
@@ -244,7 +246,7 @@ namespace ZenleNo.Utility
                         foreach (var kvp in vars)
                         {
                             string varToFind = kvp.Key;
-                            if (textLines[i].Contains(varToFind))
+                            if (textLines[i].Contains("=") && textLines[i].Split(new[] { '=' })[0].Trim() == varToFind)
                             {
                                 string[] splitedLine = textLines[i].Split(new[] { '=' });
                                 if(splitedLine.Length > 0)

@@ -23,7 +23,7 @@ namespace ZenleNo.Utility
                     if ((rule.FileSystemRights & FileSystemRights.Write) == FileSystemRights.Write ||
                         (rule.FileSystemRights & FileSystemRights.Modify) == FileSystemRights.Modify)
                     {
-                        if (principal.IsInRole(rule.IdentityReference.Value))
+                        if (rule.IdentityReference.Equals(identity.User) || principal.IsInRole((SecurityIdentifier)rule.IdentityReference))
                         {
                             if (rule.AccessControlType == AccessControlType.Allow)
                                 return true;
@@ -118,11 +118,24 @@ namespace ZenleNo.Utility
                 }
 
 
-                System.IO.Compression.ZipFile.ExtractToDirectory(filename, folder, System.Text.Encoding.UTF8);
+                // Extract over files that are already there, each entry kept inside the folder
+                string root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                using (var archive = System.IO.Compression.ZipFile.Open(filename, System.IO.Compression.ZipArchiveMode.Read, System.Text.Encoding.UTF8))
+                {
+                    foreach (var entry in archive.Entries)
+                    {
+                        string target = Path.GetFullPath(Path.Combine(root, entry.FullName));
+                        if (!target.StartsWith(root, StringComparison.Ordinal))
+                            throw new IOException("The entry " + entry.FullName + " is outside " + folder);
+                        Directory.CreateDirectory(Path.GetDirectoryName(target));
+                        if (entry.Name.Length > 0)
+                            System.IO.Compression.ZipFileExtensions.ExtractToFile(entry, target, true);
+                    }
+                }
 
                 Task waiter = Task.Run(() =>
                 {
-                    Task.Delay(4000);
+                    Task.Delay(4000).Wait();
                 });
                 waiter.Wait();
 
@@ -152,7 +165,7 @@ namespace ZenleNo.Utility
                 return string.Empty;
 
             string parent = string.Empty;
-            string[] folders = path.Split(Path.DirectorySeparatorChar);
+            string[] folders = path.TrimEnd(Path.DirectorySeparatorChar).Split(Path.DirectorySeparatorChar);
             for (int i = 0; i < folders.Length - 1; i++)
             {
                 parent += folders[i] + Path.DirectorySeparatorChar;
@@ -163,6 +176,7 @@ namespace ZenleNo.Utility
 
         public static bool RemoveFolderContent(string originalFolders)
         {
+            bool isRemoved = true;
             if (Directory.Exists(originalFolders))
             {
                 var filePaths = Directory.GetFiles(originalFolders);
@@ -173,7 +187,7 @@ namespace ZenleNo.Utility
                         System.IO.File.SetAttributes(file, System.IO.FileAttributes.Normal);
                         System.IO.File.Delete(file);
                     }
-                    catch { }
+                    catch { isRemoved = false; }
                 }
                 string[] directories = Directory.GetDirectories(originalFolders);
                 foreach (var dir in directories)
@@ -182,10 +196,10 @@ namespace ZenleNo.Utility
                     {
                         Directory.Delete(dir, true);
                     }
-                    catch { }
+                    catch { isRemoved = false; }
                 }
             }
-            return true;
+            return isRemoved;
         }
 
         public static bool AddPermissionsToFileOrDir(string path, FileSystemRights perms = FileSystemRights.Modify)

@@ -97,7 +97,7 @@ namespace ZenleNo.Utility
 
                     // stack trace
                     var st = new StackTrace(exception, true);
-                    var frame = st.GetFrame(st.FrameCount - 1);
+                    var frame = st.GetFrame(0);
                     int line = 0;
                     string stackTrace = string.Empty;
                     if (frame != null)
@@ -130,10 +130,9 @@ namespace ZenleNo.Utility
                     return;
 
                 // ensure we won't get duplicated errors in the same request/session
-                var substring = message.Length < MsgSubstringLength ? message : message.Substring(0, MsgSubstringLength);
-                if (ErrorsList.Count > 0 && ErrorsList.Contains(substring))
+                if (ErrorsList.Count > 0 && ErrorsList.Contains(message))
                     return;
-                ErrorsList.Add(substring);
+                ErrorsList.Add(message);
 
                 var status = (eventId == 0 ? string.Empty : "Alert_" + eventId) + " " + message;
 

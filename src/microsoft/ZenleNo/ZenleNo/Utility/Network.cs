@@ -28,7 +28,8 @@ namespace ZenleNo.Utility
                     scanner.SendTimeout = timeout;
                     scanner.LingerState = new LingerOption(false, 0);
                     scanner.NoDelay = true;
-                    scanner.Connect(ip, port);
+                    if (!scanner.ConnectAsync(ip, port).Wait(timeout))
+                        throw new TimeoutException();
                     scanner.Close();
                     isOpen = true;
                 }
@@ -154,6 +155,7 @@ namespace ZenleNo.Utility
                             var downloadedData = wc.DownloadData(url);
                             content = (Encoding.UTF8.GetString(downloadedData));
                         }
+                        statusCode = HttpStatusCode.OK;
                         break;
                     case "POST":
                         HttpClientHandler httpClientHandler = new HttpClientHandler() { AllowAutoRedirect = true };
@@ -163,6 +165,9 @@ namespace ZenleNo.Utility
                             request.Content = new StringContent(body,
                                                             Encoding.UTF8,
                                                             "application/json");
+                            if (headers != null)
+                                foreach (string key in headers)
+                                    request.Headers.TryAddWithoutValidation(key, headers[key]); // content headers come with the content
 
                             var response = httpClient.SendAsync(request).Result;
                             if (response != null)
@@ -178,9 +183,6 @@ namespace ZenleNo.Utility
                         }
                         break;
                 }
-
-
-                statusCode = HttpStatusCode.OK;
             }
             catch (WebException ex)
             {

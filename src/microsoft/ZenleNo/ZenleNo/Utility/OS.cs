@@ -34,7 +34,7 @@ namespace ZenleNo.Utility
                     foreach (ManagementObject obj in searcher.Get())
                     {
                         string username = obj["UserName"]?.ToString();
-                        if(username.Contains("\\"))
+                        if(username != null && username.Contains("\\"))
                         {
                             var splited = username.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
                             if (splited.Length > 1)
