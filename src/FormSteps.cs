@@ -94,7 +94,7 @@ namespace ZenleNo
 
 		private void lbl_previous_label_Click(object sender, EventArgs e)
 		{
-			if (this.Step == 0) this.Close();
+			if (this.Step == 0) { this.Close(); return; }
 
 			this.Step--;
 			SetStep(this.Step);
@@ -180,8 +180,11 @@ namespace ZenleNo
 						bool isCertInstallCurrentUserOk = InstallCertificate(StoreName.My, StoreLocation.CurrentUser, out certError);
 						bool isCertInstallLocalMachineOk = InstallCertificate(StoreName.My, StoreLocation.LocalMachine, out certError);
 
-						Step += 1;
-						SetStep(Step);
+						if (isCertInstallCurrentUserOk || isCertInstallLocalMachineOk)
+						{
+							Step += 1;
+							SetStep(Step);
+						}
 					}
 					else
 					{
@@ -322,7 +325,7 @@ namespace ZenleNo
 		{
 			bool isConnectivityOk = false;
 
-			if (ConfigManager.ConnectivityHostCheckList == null || ConfigManager.ConnectivityHostCheckList.Count == 0) MessageBox.Show("רשימת הכתובות שעליה אמורה להתבצע בדיקת תקשורת (חיבוריות) ריקה. בדיקת חיבוריות לא תושלם.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+			if (ConfigManager.ConnectivityHostCheckList == null || ConfigManager.ConnectivityHostCheckList.Count == 0) { MessageBox.Show("רשימת הכתובות שעליה אמורה להתבצע בדיקת תקשורת (חיבוריות) ריקה. בדיקת חיבוריות לא תושלם.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand); return isConnectivityOk; }
 			Parallel.ForEach(ConfigManager.ConnectivityHostCheckList, (host) =>
 			{
 				try
@@ -342,7 +345,7 @@ namespace ZenleNo
 						if (!isConnectivityOk & isConnSucc) isConnectivityOk = isConnSucc;
 
 						string msg = isConnSucc ? $"הכתובת {host} נגישה בפורט {port}" : $"הכתובת {host} אינה נגישה בפורט {port}";
-						UI_AddStatusLine(msg, isConnSucc, 1);
+						lock (Step1Lines) UI_AddStatusLine(msg, isConnSucc, 1);
 					}
 				}
 				catch (Exception ex)
@@ -367,13 +370,13 @@ namespace ZenleNo
 					FileInfo fi = new FileInfo(ConfigManager.DownloadedUpgradeZipFile);
 					if (
 						fi.CreationTime != DateTime.MinValue &&
-						fi.CreationTime > fi.CreationTime.Subtract(TimeSpan.FromHours(8)) &&
+						fi.CreationTime > DateTime.Now.Subtract(TimeSpan.FromHours(8)) &&
 						fi.Length > 100000000
 						)
 					{
 						isDownloadSuccess = true;
+						return isDownloadSuccess;
 					}
-					return isDownloadSuccess;
 				}
 
 				isDownloadSuccess = Network.DownloadFile(ConfigManager.UpgradeFileDownloadLink, ConfigManager.DownloadedUpgradeZipFile, null, out HttpStatusCode _, "application/zip");
@@ -483,17 +486,20 @@ namespace ZenleNo
 											{
 												bool isValid = publicKey.VerifyData(dataToSign, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
 												UI_AddStatusLine(isValid ? "התעודה שסופקה בקובץ ההתקנה בתוקף ותקינה." : "התעודה שסופקה בקובץ ההתקנה אינה תקינה", isValid, 3);
+												backupSucc = isValid;
 											} 
 										}
 										else
 										{
 											UI_AddStatusLine("לא ניתן לאמת את התעודה שסופקה עם קובץ ההתקנה. pk is null", false, 3);
+											backupSucc = false;
 										}
 									}
 								}
 								catch (Exception ex)
 								{
 									error = ex.Message;
+									backupSucc = false;
 									UI_AddStatusLine("לא ניתן לאמת את התעודה שסופקה עם קובץ ההתקנה. rsa key", false, 3);
 									Log(Logger.Level.Error, $"Error with certificate 1: {ex}", Error.ErrorsEnum.CouldNotInstallCert);
 								}
@@ -628,6 +634,7 @@ namespace ZenleNo
 					// Finally remove the temp folder, so we won't have errors in future extracting
 					Directory.Delete(folderPath, true);
 				}
+				else return false;
 			}
 			else
 			{

@@ -100,5 +100,14 @@ namespace ZenleNo.Tests
             Assert.StartsWith("קובץ הגיבוי לא נמצא", error);
             Assert.Equal("new version", File.ReadAllText(Path.Combine(folder, "HISTWIN.MSV")));
         }
+
+        [Fact]
+        public void HistoryRestoreFromBrokenBackupFails()
+        {
+            File.WriteAllText(folder + ".zip", "cut short");
+
+            Assert.False(RestoreFilesAfterUpgardes(folder + ".zip", folder, out string error));
+            Assert.NotEqual("", error);
+        }
     }
 }

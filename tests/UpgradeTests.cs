@@ -76,6 +76,26 @@ namespace ZenleNo.Tests
             Assert.Equal(HttpStatusCode.NotFound, status);
         }
 
+        [Fact]
+        public void StepTwoDownloadReplacesPartialOrStalePackage()
+        {
+            string local = Path.Combine(AppContext.BaseDirectory, "Jalnelix_Desktop_Setup.zip");
+            using (var form = new FormSteps())
+            {
+                File.WriteAllText(local, "cut short");
+                Assert.True((bool)Call(form, "DownloadInstallationFile", new object[0]));
+                Assert.Equal(File.ReadAllBytes(server.Package), File.ReadAllBytes(local));
+
+                using (var stale = File.Create(local))
+                    stale.SetLength(100000001);
+                File.SetCreationTime(local, DateTime.Now.AddDays(-2));
+                File.SetLastWriteTime(local, DateTime.Now.AddDays(-2)); // Mono reads the creation time from the older stamp
+                Assert.True((bool)Call(form, "DownloadInstallationFile", new object[0]));
+                Assert.Equal(File.ReadAllBytes(server.Package), File.ReadAllBytes(local));
+            }
+            File.Delete(local);
+        }
+
         [Theory]
         [InlineData(UpgradeServer.CertPassword, -1, 30, true)]
         [InlineData(UpgradeServer.CertPassword, -400, -30, false)]

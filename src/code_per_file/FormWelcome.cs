@@ -58,15 +58,15 @@ namespace ZenleNo
         private void pb_start_button_Click(object sender, EventArgs e)
         {
             Hide();
-            var form = new FormSteps { StartPosition = FormStartPosition.CenterScreen };
-            form.ShowDialog();
+            using (var form = new FormSteps { StartPosition = FormStartPosition.CenterScreen })
+                form.ShowDialog();
             Enabled = true;
             Show();
         }
         private void pb_support_button_Click(object sender, EventArgs e)
         {
-            var form = new FormSupport { StartPosition = FormStartPosition.CenterScreen };
-            form.ShowDialog();
+            using (var form = new FormSupport { StartPosition = FormStartPosition.CenterScreen })
+                form.ShowDialog();
             Show();
         }
 
@@ -88,14 +88,16 @@ namespace ZenleNo
                     foreach (string originalPath in OriginalFoldersList)
                     {
                         string parentFolder = GetParentFolder(originalPath);
-                        var deleteResult = RemoveFolderContent(originalPath);
                         foreach (string backupLocation in BackupFileLocationsList)
                         {
+                            // Each folder comes back from its own backup, and is emptied only when that backup opens
+                            if (backupLocation != originalPath + ".zip") continue;
+                            var deleteResult = IsBackupReadable(backupLocation) && RemoveFolderContent(originalPath);
                             var restoreResult = RestoreDirectory(backupLocation, parentFolder, out string error);
                             if (restoreResult)
                             {
-                                var backupFolderName = GetParentFolder(backupLocation);
-                                if (Directory.Exists(backupFolderName))
+                                var backupFolderName = originalPath;
+                                if (deleteResult && Directory.Exists(backupFolderName))
                                 {
                                     Utility.CustomExternalResources.SetFallBackSolutionForFailedUpgrade();
                                     MessageBox.Show($"שחזור התיקייה המקורית {backupFolderName} הצליח.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -132,6 +134,19 @@ namespace ZenleNo
                 Log(Utility.Logger.Level.Error, $"Could not restore original folder.\n{error}", Utility.Error.GetErrorId(CouldNotRestore));
             }
             return result;
+        }
+
+        private static bool IsBackupReadable(string zipFilename)
+        {
+            try
+            {
+                using (ZipFile.OpenRead(zipFilename))
+                    return true;
+            }
+            catch
+            {
+                return false;
+            }
         }
 
         private void pb_exit_button_Click(object sender, EventArgs e)
