@@ -183,7 +183,6 @@ namespace ZenleNo.Utility
         #endregion
 
         #region members
-        const int MsgSubstringLength = 40;
         private static string mEventLogName = "Jalnelix";
         static ILog _Logger = null;
         static ConcurrentBag<string> ErrorsList = new ConcurrentBag<string>();
