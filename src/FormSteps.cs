@@ -124,8 +124,8 @@ namespace ZenleNo
 					}
 
 					bool isConnectivityOk = ConnectivityCheck();
-					bool isHebEnablesOk = OS.IsHebrewSupported();
-					UI_AddStatusLine(isHebEnablesOk ? "קיימת תמיכה בשפה העברית" : "לא קיימת תמיכה בשפה העברית", isHebEnablesOk, Step);
+					bool isHebrewOk = OS.IsHebrewSupported();
+					UI_AddStatusLine(isHebrewOk ? "קיימת תמיכה בשפה העברית" : "לא קיימת תמיכה בשפה העברית", isHebrewOk, Step);
 					
 					if (isPermissionsOk)
 					{
@@ -141,22 +141,22 @@ namespace ZenleNo
 				case 2:
 					Task.Run(() =>
 					{
-						bool isBackupOkOk = false;
+						bool isBackupOk = false;
 						bool isDownloadOk = DownloadInstallationFile();
 						UI_AddStatusLine(isDownloadOk ? "קובץ התקנה ירד בהצלחה" : "קובץ התקנה לא ירד בהצלחה", isDownloadOk, Step);
 
 						foreach (string originalFolder in ConfigManager.OriginalFoldersList)
 						{
-							isBackupOkOk = BackupDirectory();
-							UI_AddStatusLine(isBackupOkOk ? ("בוצע גיבוי לתיקיית המקור " + originalFolder) : ("גיבוי תיקיית המקור " + originalFolder + " נכשל"), isBackupOkOk, Step);
+							isBackupOk = BackupDirectory();
+							UI_AddStatusLine(isBackupOk ? ("בוצע גיבוי לתיקיית המקור " + originalFolder) : ("גיבוי תיקיית המקור " + originalFolder + " נכשל"), isBackupOk, Step);
 						}
 
-						if (isDownloadOk & isBackupOkOk)
+						if (isDownloadOk & isBackupOk)
 						{
 							Step += 1;
 							SetStep(Step);
 						}
-						if (!isBackupOkOk & isDownloadOk)
+						if (!isBackupOk & isDownloadOk)
 						{
 							DialogResult dgRes = MessageBox.Show("? גיבוי תקיית המקור נכשל, אך עדיין ניתן להמשיך. האם ברצונך להמשיך לשלב הבא", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 							if (dgRes == DialogResult.Yes)
@@ -203,7 +203,7 @@ namespace ZenleNo
 							foreach (string key in ConfigManager.BackupFileLocationsList)
 							{
 								string intoFolder = key.Replace(".zip", "");
-								bool isRestoreSucc = RestoreFilesAfterUpgardes(key, intoFolder, out string error);
+								bool isRestoreSucc = RestoreFilesAfterUpgrade(key, intoFolder, out string error);
 								if (isRestoreSucc)
 								{
 									if (!error.Contains("קובץ הגיבוי לא נמצא")) UI_AddStatusLine("שחזור קבצי היסטוריה לאחר שדרוג הושלם.", isRestoreSucc, Step);
@@ -218,8 +218,8 @@ namespace ZenleNo
 							// Patch config var in stunnel.conf
 							foreach (string originalFolder in ConfigManager.OriginalFoldersList)
 							{
-								bool isAlterSucc = CustomExternalResources.AlterConfigurationFile(Path.Combine(originalFolder, "stunnel.conf"), ConfigManager.ListOfConfigVarsToUpdate, out string _error);
-								if (!_error.Contains("could not be opened")) UI_AddStatusLine(isAlterSucc ? "בוצע עדכון משתני קונפיגורציה" : ("לא בוצע עדכון משתני קונפיגורציה ל " + originalFolder), isAlterSucc, Step);
+								bool isAlterSucc = CustomExternalResources.AlterConfigurationFile(Path.Combine(originalFolder, "stunnel.conf"), ConfigManager.ListOfConfigVarsToUpdate, out string alterError);
+								if (!alterError.Contains("could not be opened")) UI_AddStatusLine(isAlterSucc ? "בוצע עדכון משתני קונפיגורציה" : ("לא בוצע עדכון משתני קונפיגורציה ל " + originalFolder), isAlterSucc, Step);
 								bool isFbakaraOverrideSucc = CustomExternalResources.SetNewVariablesInFBakara(originalFolder);
 								UI_AddStatusLine(isFbakaraOverrideSucc ? ("קובץ בקרה עודכן בהצלחה בתיקייה " + originalFolder) : ("קובץ בקרה לא עודכן בהצלחה בתיקייה " + originalFolder), isFbakaraOverrideSucc, Step);
 							}
@@ -262,8 +262,8 @@ namespace ZenleNo
 		{
 			try
 			{
-				WindowsIdentity fi = WindowsIdentity.GetCurrent();
-				ConfigManager.InstallingUsername = fi.Name;
+				WindowsIdentity identity = WindowsIdentity.GetCurrent();
+				ConfigManager.InstallingUsername = identity.Name;
 			}
 			catch { }
 			return ConfigManager.InstallingUsername;
@@ -334,11 +334,11 @@ namespace ZenleNo
 
 					if (ConfigManager.ConnectivityPortsCheckList == null || ConfigManager.ConnectivityPortsCheckList.Count == 0) return;
 
-					foreach (string connectivityPortsCheckList in ConfigManager.ConnectivityPortsCheckList)
+					foreach (string portText in ConfigManager.ConnectivityPortsCheckList)
 					{
-						if (string.IsNullOrEmpty(connectivityPortsCheckList)) continue;
+						if (string.IsNullOrEmpty(portText)) continue;
 
-						int.TryParse(connectivityPortsCheckList, out int port);
+						int.TryParse(portText, out int port);
 						if (port == 0) continue;
 
 						bool isConnSucc = Network.IsPortOpen(host, port, 3000);
@@ -438,7 +438,7 @@ namespace ZenleNo
 		private bool AssessCertificate(out string error)
 		{
 			error = string.Empty;
-			bool backupSucc = false;
+			bool isAssessmentOk = false;
 			if (File.Exists(ConfigManager.DownloadedUpgradeZipFile))
 			{
 				DirectoryInfo parentFolder = Directory.GetParent(ConfigManager.DownloadedUpgradeZipFile);
@@ -451,9 +451,9 @@ namespace ZenleNo
 				ConfigManager.UpgradeDownloadedExtractedFolder = extractFolderUniqueName;
 				ConfigManager.SaveKey("UpgradeDownloadedExtractedFolder", ConfigManager.UpgradeDownloadedExtractedFolder);
 
-				backupSucc = FileSystem.ExtractZipIntoFolder(ConfigManager.DownloadedUpgradeZipFile, ConfigManager.UpgradeDownloadedExtractedFolder, out error);
+				isAssessmentOk = FileSystem.ExtractZipIntoFolder(ConfigManager.DownloadedUpgradeZipFile, ConfigManager.UpgradeDownloadedExtractedFolder, out error);
 
-				if (backupSucc)
+				if (isAssessmentOk)
 				{
 					string pfxCertPath = Path.Combine(ConfigManager.UpgradeDownloadedExtractedFolder, "JalnelixDesktop.pfx");
 					ConfigManager.UpgradeDownloadedExeFile = Path.Combine(ConfigManager.UpgradeDownloadedExtractedFolder, "setup.exe");
@@ -486,20 +486,20 @@ namespace ZenleNo
 											{
 												bool isValid = publicKey.VerifyData(dataToSign, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
 												UI_AddStatusLine(isValid ? "התעודה שסופקה בקובץ ההתקנה בתוקף ותקינה." : "התעודה שסופקה בקובץ ההתקנה אינה תקינה", isValid, 3);
-												backupSucc = isValid;
+												isAssessmentOk = isValid;
 											} 
 										}
 										else
 										{
 											UI_AddStatusLine("לא ניתן לאמת את התעודה שסופקה עם קובץ ההתקנה. pk is null", false, 3);
-											backupSucc = false;
+											isAssessmentOk = false;
 										}
 									}
 								}
 								catch (Exception ex)
 								{
 									error = ex.Message;
-									backupSucc = false;
+									isAssessmentOk = false;
 									UI_AddStatusLine("לא ניתן לאמת את התעודה שסופקה עם קובץ ההתקנה. rsa key", false, 3);
 									Log(Logger.Level.Error, $"Error with certificate 1: {ex}", Error.ErrorsEnum.CouldNotInstallCert);
 								}
@@ -509,20 +509,20 @@ namespace ZenleNo
 							if (DateTime.Now > cert.NotAfter) 
 							{ 
 								UI_AddStatusLine("התעודה שסופקה בקובץ ההתקנה אינה תקינה, תוקפה פג.", false, 3);
-								backupSucc = false;
+								isAssessmentOk = false;
 								Log(Logger.Level.Error, "Error with certificate 2: expired", Error.ErrorsEnum.CouldNotInstallCert);
 							}
 							else if (DateTime.Now < cert.NotBefore) 
 							{ 
 								UI_AddStatusLine("התעודה שסופקה בקובץ ההתקנה אינה תקינה, תוקפה עדיין לא הגיע.", false, 3); 
-								backupSucc = false; 
+								isAssessmentOk = false; 
 								Log(Logger.Level.Error, "Error with certificate 3: date not valid yet (future date)", Error.ErrorsEnum.CouldNotInstallCert);
 							}
 						}
 						catch (Exception ex)
 						{
 							error = ex.Message;
-							backupSucc = false;
+							isAssessmentOk = false;
 							UI_AddStatusLine("לא ניתן לאמת את התעודה שסופקה עם קובץ ההתקנה.", false, 3);
 							Log(Logger.Level.Error, $"Error with certificate 4: {ex}", Error.ErrorsEnum.CouldNotInstallCert);
 						}
@@ -533,7 +533,7 @@ namespace ZenleNo
 					}
 				}
 			}
-			return backupSucc;
+			return isAssessmentOk;
 		}
 
 		private bool InstallCertificate(StoreName storeName, StoreLocation storeLocation, out string error)
@@ -585,7 +585,7 @@ namespace ZenleNo
 			}
 		}
 
-		private bool RestoreFilesAfterUpgardes(string zipFilePath, string intoFolder, out string error)
+		private bool RestoreFilesAfterUpgrade(string zipFilePath, string intoFolder, out string error)
 		{
 			error = string.Empty;
 			if (ConfigManager.RestoreFilesAfterUpgradeList == null)
@@ -790,7 +790,7 @@ namespace ZenleNo
 				WebHeaderCollection hc = new WebHeaderCollection();
 				hc.Add(HttpRequestHeader.ContentType, "application/json; charset=utf-8");
 				hc.Add(HttpRequestHeader.ContentEncoding, "utf-8");
-				string response = Network.SendWebRequestJson(ConfigManager.WebsiteUrlForStatusUpdates + "?m=track", jsonRequest, "POST", hc, out HttpStatusCode _httpResCode);
+				string response = Network.SendWebRequestJson(ConfigManager.WebsiteUrlForStatusUpdates + "?m=track", jsonRequest, "POST", hc, out HttpStatusCode _);
 				if (!string.IsNullOrEmpty(response))
 				{
 					if (response.Replace(" ", "").Contains("\"Result\":1"))
@@ -817,14 +817,14 @@ namespace ZenleNo
 			}
 			else
 			{
-				bool backupSucc = FileSystem.ExtractZipIntoFolder(zipFilename, parentFolder, out string backupErrMsg);
-				if (backupSucc)
+				bool restoreSucc = FileSystem.ExtractZipIntoFolder(zipFilename, parentFolder, out string restoreErrMsg);
+				if (restoreSucc)
 				{
 					MessageBox.Show("שחזור תקיית המקור הצליח.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				else
 				{
-					MessageBox.Show("שחזור תיקיית המקור נכשל.\n" + backupErrMsg, "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show("שחזור תיקיית המקור נכשל.\n" + restoreErrMsg, "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 			}
 		}
@@ -1044,9 +1044,9 @@ namespace ZenleNo
 			{
 				bool downloadPackages = DownloadInstallationFile();
 				string certMessage;
-				bool isAssesSucc = AssessCertificate(out certMessage);
+				bool isAssessSucc = AssessCertificate(out certMessage);
 				bool isCertInstalled = false;
-				if (isAssesSucc)
+				if (isAssessSucc)
 				{
 					bool isCertInstallSuccCurrUser = InstallCertificate(StoreName.My, StoreLocation.CurrentUser, out certMessage);
 					bool isCertInstallSuccLocalMachine = InstallCertificate(StoreName.My, StoreLocation.LocalMachine, out certMessage);

@@ -37,7 +37,7 @@ namespace ZenleNo
             InitializeComponent();
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void FormWelcome_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (!isExitTriggered)
             {
@@ -357,7 +357,7 @@ namespace ZenleNo
             pb_exit_button.TabStop = false;
             pb_exit_button.Click += pb_exit_button_Click;
             // 
-            // Form1
+            // FormWelcome
             // 
             AutoScaleDimensions = new SizeF(6F, 13F);
             AutoScaleMode = AutoScaleMode.Font;
@@ -386,7 +386,7 @@ namespace ZenleNo
             SizeGripStyle = SizeGripStyle.Hide;
             StartPosition = FormStartPosition.CenterScreen;
             Text = "קורל - מדריך התקנה";
-            FormClosing += Form1_FormClosing;
+            FormClosing += FormWelcome_FormClosing;
             ((System.ComponentModel.ISupportInitialize)pictureBox1).EndInit();
             ((System.ComponentModel.ISupportInitialize)pb_start_button).EndInit();
             ((System.ComponentModel.ISupportInitialize)pb_support_button).EndInit();

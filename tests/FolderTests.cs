@@ -68,7 +68,7 @@ namespace ZenleNo.Tests
             using (var form = new FormSteps())
             {
                 var args = new object[] { zip, intoFolder, null };
-                var result = (bool)typeof(FormSteps).GetMethod("RestoreFilesAfterUpgardes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+                var result = (bool)typeof(FormSteps).GetMethod("RestoreFilesAfterUpgrade", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
                 error = (string)args[2];
                 return result;
             }

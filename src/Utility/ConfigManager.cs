@@ -225,10 +225,10 @@ namespace ZenleNo.Utility
             // Default Values
             WebsiteUrlForStatusUpdates = GetByKey("WebsiteUrlForStatusUpdates") ?? @"https://status.updates.example/api/msv-updater.php";
 
-            string fieldsListToLeftOnPC = GetByKey("RestoreFilesAfterUpgradeList"); // file list comma(",") delimeted
-            if(!string.IsNullOrEmpty(fieldsListToLeftOnPC))
+            string restoreFilesList = GetByKey("RestoreFilesAfterUpgradeList"); // file list comma(",") delimeted
+            if(!string.IsNullOrEmpty(restoreFilesList))
             {
-                string[] x = fieldsListToLeftOnPC.Split(new[] { ',', ';' });
+                string[] x = restoreFilesList.Split(new[] { ',', ';' });
                 RestoreFilesAfterUpgradeList = new List<string>(x);
             }
             SetConfigVariablesToUpdate();
@@ -255,14 +255,14 @@ namespace ZenleNo.Utility
             string varConfig = GetByKey("ListOfConfigVarsToUpdate");// value that default to stunnel but not limited to : "verify=1"
             if (!string.IsNullOrEmpty(varConfig))
             {
-                string[] s = varConfig.Split(new[] { ',', ';' });
-                if(s.Length > 0)
+                string[] pairs = varConfig.Split(new[] { ',', ';' });
+                if(pairs.Length > 0)
                 {
-                    foreach (string s1 in s)
+                    foreach (string pair in pairs)
                     {
-                        string[] sInnerItem = s1.Split(new[] { '=' });
-                        ListOfConfigVarsToUpdate.Add(sInnerItem[0],
-                            sInnerItem.Length > 1 ? sInnerItem[1] : string.Empty);
+                        string[] keyAndValue = pair.Split(new[] { '=' });
+                        ListOfConfigVarsToUpdate.Add(keyAndValue[0],
+                            keyAndValue.Length > 1 ? keyAndValue[1] : string.Empty);
                     }
                 }
             }

@@ -27,7 +27,7 @@ namespace ZenleNo.Utility
 
         public static string EncryptRijndael(string plainText, string passPhrase)
         {
-            string _base64encryptedText = string.Empty;
+            string encryptedText = string.Empty;
             // Salt and IV is randomly generated each time, but is preprended to encrypted cipher text
             // so that the same Salt and IV values can be used when decrypting.  
             var saltStringBytes = Generate256BitsOfRandomEntropy();
@@ -55,18 +55,18 @@ namespace ZenleNo.Utility
                                 cipherTextBytes = cipherTextBytes.Concat(memoryStream.ToArray()).ToArray();
                                 memoryStream.Close();
                                 cryptoStream.Close();
-                                _base64encryptedText = Convert.ToBase64String(cipherTextBytes);
+                                encryptedText = Convert.ToBase64String(cipherTextBytes);
                             }
                         }
                     }
                 }
             }
-            return _base64encryptedText;
+            return encryptedText;
         }
 
         public static string DecryptRijndael(string cipherText, string passPhrase)
         {
-            string _base64decryptedText = string.Empty;
+            string decryptedText = string.Empty;
             // Get the complete stream of bytes that represent:
             // [32 bytes of Salt] + [32 bytes of IV] + [n bytes of CipherText]
             var cipherTextBytesWithSaltAndIv = Convert.FromBase64String(cipherText);
@@ -95,21 +95,21 @@ namespace ZenleNo.Utility
                                 var decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
                                 memoryStream.Close();
                                 cryptoStream.Close();
-                                _base64decryptedText = Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
+                                decryptedText = Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
                             }
                         }
                     }
                 }
             }
-            return _base64decryptedText;
+            return decryptedText;
         }
 
         public static string GetMD5HashFromString(string value)
         {
             
-            string _md5HashFromString = string.Empty;
+            string md5Hash = string.Empty;
             if (string.IsNullOrEmpty(value))
-                return _md5HashFromString;
+                return md5Hash;
 
             try
             {
@@ -120,14 +120,14 @@ namespace ZenleNo.Utility
                     md5.ComputeHash(Encoding.UTF8.GetBytes(value));
                     hash = md5.Hash;
                 }
-                _md5HashFromString = BitConverter.ToString(hash).Replace("-", string.Empty).ToLowerInvariant();
+                md5Hash = BitConverter.ToString(hash).Replace("-", string.Empty).ToLowerInvariant();
             }
             catch
             {
-                return _md5HashFromString;
+                return md5Hash;
             }
 
-            return _md5HashFromString;
+            return md5Hash;
         }
 
         /// <summary>

@@ -174,12 +174,12 @@ namespace ZenleNo.Utility
             return parent;
         }
 
-        public static bool RemoveFolderContent(string originalFolders)
+        public static bool RemoveFolderContent(string folder)
         {
             bool isRemoved = true;
-            if (Directory.Exists(originalFolders))
+            if (Directory.Exists(folder))
             {
-                var filePaths = Directory.GetFiles(originalFolders);
+                var filePaths = Directory.GetFiles(folder);
                 foreach (var file in filePaths)
                 {
                     try
@@ -189,7 +189,7 @@ namespace ZenleNo.Utility
                     }
                     catch { isRemoved = false; }
                 }
-                string[] directories = Directory.GetDirectories(originalFolders);
+                string[] directories = Directory.GetDirectories(folder);
                 foreach (var dir in directories)
                 {
                     try

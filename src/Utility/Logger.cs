@@ -47,10 +47,10 @@ namespace ZenleNo.Utility
                 if (!isConsole)
                 {
                     // Change status of the file in the log4net.Config to the incoming parameter
-                    var status = LogManager.GetRepository().GetAppenders().FirstOrDefault(appender => appender is FileAppender);
-                    if (status != null)
+                    var fileAppender = LogManager.GetRepository().GetAppenders().FirstOrDefault(appender => appender is FileAppender);
+                    if (fileAppender != null)
                     {
-                        var currAppender = (FileAppender)status;
+                        var currAppender = (FileAppender)fileAppender;
                         // Change the name of the file
                         if (string.IsNullOrEmpty(logPath))
                             currAppender.File = ".\\Logs\\" + projectName + "_" + DateTime.Now.ToString("yyyy_MM_dd") + ".log";
@@ -84,7 +84,7 @@ namespace ZenleNo.Utility
             }
         }
 
-        public static void Log(Level status, string title, Exception exception, int eventId)
+        public static void Log(Level level, string title, Exception exception, int eventId)
         {
             try
             {
@@ -117,7 +117,7 @@ namespace ZenleNo.Utility
 
                 msg = string.IsNullOrEmpty(title) ? (formattedMessage ?? "") : title + formattedMessage;
 
-                Log(status, msg, eventId);
+                Log(level, msg, eventId);
             }
             catch { }
         }
@@ -134,7 +134,7 @@ namespace ZenleNo.Utility
                     return;
                 ErrorsList.Add(message);
 
-                var status = (eventId == 0 ? string.Empty : "Alert_" + eventId) + " " + message;
+                var entry = (eventId == 0 ? string.Empty : "Alert_" + eventId) + " " + message;
 
                 if(LogLevel == Level.None)
                     return;
@@ -145,22 +145,22 @@ namespace ZenleNo.Utility
                 {
                     case (Level.Fatal):
                         if (_Logger != null)
-                            _Logger.Fatal(status);
+                            _Logger.Fatal(entry);
                         break;
 
                     case (Level.Error):
                         if (_Logger != null)
-                            _Logger.Error(status);
+                            _Logger.Error(entry);
                         break;
 
                     case (Level.Info):
                         if (_Logger != null)
-                            _Logger.Info(status);
+                            _Logger.Info(entry);
                         break;
 
                     case (Level.Warning):
                         if (_Logger != null)
-                            _Logger.Warn(status);
+                            _Logger.Warn(entry);
                         break;
                     case (Level.None):
                         break;
