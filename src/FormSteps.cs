@@ -36,10 +36,10 @@ namespace ZenleNo
 			InitializeComponent();
 			lbl_next_label.Text = "הבא";
 
-			if (ZenleNo.Utility.ConfigManager.CurrentStep > 1 && ZenleNo.Utility.ConfigManager.CurrentStep < 5)
+			if (ConfigManager.CurrentStep > 1 && ConfigManager.CurrentStep < 5)
 			{
 				DialogResult dgRes = MessageBox.Show("לקוח יקר, השדרוג לא הושלם בריצה האחרונה\nהאם ברצונך להמשיך מהשלב בו הופסקה הריצה ?", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-				if (dgRes == DialogResult.Yes) Step = ZenleNo.Utility.ConfigManager.CurrentStep; else Step = 0;
+				if (dgRes == DialogResult.Yes) Step = ConfigManager.CurrentStep; else Step = 0;
 				SetStep(Step);
 			}
 		}
@@ -574,7 +574,7 @@ namespace ZenleNo
 		{
 			try
 			{
-				System.Diagnostics.Process.Start(ZenleNo.Utility.ConfigManager.UpgradeDownloadedExeFile);
+				System.Diagnostics.Process.Start(ConfigManager.UpgradeDownloadedExeFile);
 				this.launchedUpdateSoftware = true;
 				UI_AddStatusLine("שיגור תוכנת השדרוג הצליח.", true, Step);
 			}
@@ -1042,7 +1042,7 @@ namespace ZenleNo
 			DialogResult dlgResult = MessageBox.Show("האם ברצונך להתקין את התעודה ידנית ?", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			if (dlgResult == DialogResult.Yes)
 			{
-				bool downloadPackages = DownloadInstallationFile();
+				DownloadInstallationFile();
 				string certMessage;
 				bool isAssessSucc = AssessCertificate(out certMessage);
 				bool isCertInstalled = false;

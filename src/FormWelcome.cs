@@ -96,15 +96,14 @@ namespace ZenleNo
                             var restoreResult = RestoreDirectory(backupLocation, parentFolder, out string error);
                             if (restoreResult)
                             {
-                                var backupFolderName = originalPath;
-                                if (deleteResult && Directory.Exists(backupFolderName))
+                                if (deleteResult && Directory.Exists(originalPath))
                                 {
                                     Utility.CustomExternalResources.SetFallBackSolutionForFailedUpgrade();
-                                    MessageBox.Show($"שחזור התיקייה המקורית {backupFolderName} הצליח.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                    MessageBox.Show($"שחזור התיקייה המקורית {originalPath} הצליח.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                                 else
                                 {
-                                    MessageBox.Show($"שחזור התיקייה המקורית {backupFolderName} לא הצליח.\nשגיאה:{error}", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show($"שחזור התיקייה המקורית {originalPath} לא הצליח.\nשגיאה:{error}", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                                 
                             }

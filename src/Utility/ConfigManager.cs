@@ -218,8 +218,7 @@ namespace ZenleNo.Utility
             string certPass =
                 "DHulzDuYyJKi83VGdDpXbgGw2dCHQMciD+7eoJkasTRH64t7fd3IyV2xNsAfRetP+gy11HJLpF/1s2ts8yVoavUv9ykKPT2fTzPoRIe0Sn89LMr7N2ax7IVcKaf0X95C";
             string reversePass = Cryptor.DecryptRijndael(certPass, Cryptor.Decrypt64("WmVubGVObyB1cGdyYWRlIHBhc3NwaHJhc2UgNy41MA=="));
-            var t = "";
-            t = Cryptor.DecryptRijndael(CertPassword, reversePass);
+            var t = Cryptor.DecryptRijndael(CertPassword, reversePass);
             CertPassword = t.Substring(t.Length - 4);
 
             // Default Values
@@ -327,20 +326,17 @@ namespace ZenleNo.Utility
 
         public static string GetByKey(string key)
         {
-            string value = ConfigurationManager.AppSettings.Get(key)?.ToString();
-            return value;
+            return ConfigurationManager.AppSettings.Get(key);
         }
 
         public bool IsMainConfigFileExists()
         {
-            bool fileExists = File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Process.GetCurrentProcess().MainModule.ModuleName + ".Config"));
-            return fileExists;
+            return File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Process.GetCurrentProcess().MainModule.ModuleName + ".Config"));
         }
 
         public bool IsLogConfigFileExists()
         {
-            bool fileExists = File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LogConfigFileName));
-            return fileExists;
+            return File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LogConfigFileName));
         }
 
         public void CreateConfigurationFiles()
@@ -421,8 +417,7 @@ namespace ZenleNo.Utility
 
         public static string GetVersion()
         {
-            string massAppVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString(4);
-            return massAppVersion;
+            return Assembly.GetExecutingAssembly().GetName().Version.ToString(4);
         }
 
         public static void SaveStep(int step)

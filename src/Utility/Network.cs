@@ -153,7 +153,7 @@ namespace ZenleNo.Utility
                             wc.QueryString = null;
 
                             var downloadedData = wc.DownloadData(url);
-                            content = (Encoding.UTF8.GetString(downloadedData));
+                            content = Encoding.UTF8.GetString(downloadedData);
                         }
                         statusCode = HttpStatusCode.OK;
                         break;
@@ -173,8 +173,7 @@ namespace ZenleNo.Utility
                             if (response != null)
                             {
                                 statusCode = response.StatusCode;
-                                var res = response.Content.ReadAsStringAsync().Result;
-                                content = res;
+                                content = response.Content.ReadAsStringAsync().Result;
                             }
                             else
                             {
@@ -205,8 +204,7 @@ namespace ZenleNo.Utility
                         var protocolErrorItem = ex.Response as HttpWebResponse;
                         if (protocolErrorItem != null)
                         {
-                            if (protocolErrorItem != null)
-                                statusCode = protocolErrorItem.StatusCode;
+                            statusCode = protocolErrorItem.StatusCode;
                         }
                         else
                         {
@@ -233,8 +231,7 @@ namespace ZenleNo.Utility
                 content = ex.Message;
                 Logger.Log(Logger.Level.Info, "Utility.SendWebRequestJson- Url:" + url + ", Error:" + ex.ToString());
             }
-            var result = content;
-            return result;
+            return content;
         }
 
     }

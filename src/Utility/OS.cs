@@ -13,8 +13,7 @@ namespace ZenleNo.Utility
             try
             {
                 CultureInfo[] installedCultures = CultureInfo.GetCultures(CultureTypes.InstalledWin32Cultures);
-                bool hebrewIsInstalled = installedCultures.Any(c => c.Name.Equals("he-IL", StringComparison.OrdinalIgnoreCase));
-                return hebrewIsInstalled;
+                return installedCultures.Any(c => c.Name.Equals("he-IL", StringComparison.OrdinalIgnoreCase));
             }
             catch (Exception ex)
             {
