@@ -38,7 +38,7 @@ namespace ZenleNo
 
 			if (ConfigManager.CurrentStep > 1 && ConfigManager.CurrentStep < 5)
 			{
-				DialogResult dgRes = MessageBox.Show("לקוח יקר, השדרוג לא הושלם בריצה האחרונה\nהאם ברצונך להמשיך מהשלב בו הופסקה הריצה ?", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+				DialogResult dgRes = MessageBox.Show("לקוח יקר, השדרוג לא הושלם בריצה האחרונה\nהאם ברצונך להמשיך מהשלב בו הופסקה הריצה ?", Stringz.Notice, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 				if (dgRes == DialogResult.Yes) Step = ConfigManager.CurrentStep; else Step = 0;
 				SetStep(Step);
 			}
@@ -158,7 +158,7 @@ namespace ZenleNo
 						}
 						if (!isBackupOk & isDownloadOk)
 						{
-							DialogResult dgRes = MessageBox.Show("? גיבוי תקיית המקור נכשל, אך עדיין ניתן להמשיך. האם ברצונך להמשיך לשלב הבא", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+							DialogResult dgRes = MessageBox.Show("? גיבוי תקיית המקור נכשל, אך עדיין ניתן להמשיך. האם ברצונך להמשיך לשלב הבא", Stringz.Notice, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 							if (dgRes == DialogResult.Yes)
 							{
 								Step += 1;
@@ -188,7 +188,7 @@ namespace ZenleNo
 					}
 					else
 					{
-						if (!string.IsNullOrEmpty(certError)) MessageBox.Show("קובץ התעודה המצורף העלה את השגיאה הבאה:\n" + certError, "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						if (!string.IsNullOrEmpty(certError)) MessageBox.Show("קובץ התעודה המצורף העלה את השגיאה הבאה:\n" + certError, Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
 					UI_SetIsVisible(uc_loader, false);
 					UI_SetIsEnable(pb_next_button, true);
@@ -197,7 +197,7 @@ namespace ZenleNo
 				case 4:
 					if (this.launchedUpdateSoftware)
 					{
-						bool isUpdateSoftwareDone = MessageBox.Show("לקוח יקר,\nתוכנת השדרוג הופעלה.\nנא המתן ובסיום השדרוג השב.\nהאם השדרוג הושלם ?", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+						bool isUpdateSoftwareDone = MessageBox.Show("לקוח יקר,\nתוכנת השדרוג הופעלה.\nנא המתן ובסיום השדרוג השב.\nהאם השדרוג הושלם ?", Stringz.Notice, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
 						if (isUpdateSoftwareDone)
 						{
 							foreach (string key in ConfigManager.BackupFileLocationsList)
@@ -314,7 +314,7 @@ namespace ZenleNo
 				}
 				else
 				{
-					MessageBox.Show("אין הרשאה לכתוב לתוך התיקייה שבה מותקנת התוכנה " + folder, "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show("אין הרשאה לכתוב לתוך התיקייה שבה מותקנת התוכנה " + folder, Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 				return isWritable;
 			}
@@ -325,7 +325,7 @@ namespace ZenleNo
 		{
 			bool isConnectivityOk = false;
 
-			if (ConfigManager.ConnectivityHostCheckList == null || ConfigManager.ConnectivityHostCheckList.Count == 0) { MessageBox.Show("רשימת הכתובות שעליה אמורה להתבצע בדיקת תקשורת (חיבוריות) ריקה. בדיקת חיבוריות לא תושלם.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand); return isConnectivityOk; }
+			if (ConfigManager.ConnectivityHostCheckList == null || ConfigManager.ConnectivityHostCheckList.Count == 0) { MessageBox.Show("רשימת הכתובות שעליה אמורה להתבצע בדיקת תקשורת (חיבוריות) ריקה. בדיקת חיבוריות לא תושלם.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Hand); return isConnectivityOk; }
 			Parallel.ForEach(ConfigManager.ConnectivityHostCheckList, (host) =>
 			{
 				try
@@ -402,7 +402,7 @@ namespace ZenleNo
 		{
 			if (ConfigManager.OriginalFoldersList == null || ConfigManager.OriginalFoldersList.Count == 0)
 			{
-				MessageBox.Show("לא נמצאו התיקיות של התוכנה בנתיבים הצפויים - לא ניתן לגבות.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show("לא נמצאו התיקיות של התוכנה בנתיבים הצפויים - לא ניתן לגבות.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return false;
 			}
 
@@ -427,7 +427,7 @@ namespace ZenleNo
 				}
 				else
 				{
-					MessageBox.Show("גיבוי תיקיית המקור נכשל.\n" + backupErrMsg, "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show("גיבוי תיקיית המקור נכשל.\n" + backupErrMsg, Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 			}
 			return backupSucc;
@@ -529,7 +529,7 @@ namespace ZenleNo
 					}
 					else
 					{ 
-						MessageBox.Show("התעודה שירדה בהתקנה, לא נמצאת בנתיב " + pfxCertPath, "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand); 
+						MessageBox.Show("התעודה שירדה בהתקנה, לא נמצאת בנתיב " + pfxCertPath, Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Hand); 
 					}
 				}
 			}
@@ -820,11 +820,11 @@ namespace ZenleNo
 				bool restoreSucc = FileSystem.ExtractZipIntoFolder(zipFilename, parentFolder, out string restoreErrMsg);
 				if (restoreSucc)
 				{
-					MessageBox.Show("שחזור תקיית המקור הצליח.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show("שחזור תקיית המקור הצליח.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				else
 				{
-					MessageBox.Show("שחזור תיקיית המקור נכשל.\n" + restoreErrMsg, "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show("שחזור תיקיית המקור נכשל.\n" + restoreErrMsg, Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 			}
 		}
@@ -832,7 +832,7 @@ namespace ZenleNo
 
 		public void UI_AddStatusLine(string msg, bool status, int step)
 		{
-			StatusLine line = new StatusLine(msg, status ? "תקין" : "לא תקין", status);
+			StatusLine line = new StatusLine(msg, status ? Stringz.Ok : Stringz.NotOk, status);
 			switch (step)
 			{
 				case 1:
@@ -1027,7 +1027,7 @@ namespace ZenleNo
 
 		private void btn_reset_updgrade_Click(object sender, EventArgs e)
 		{
-			DialogResult dlgResult = MessageBox.Show("האם ברצונך להתחיל את תהליך השדרוג מהתחלה ?", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+			DialogResult dlgResult = MessageBox.Show("האם ברצונך להתחיל את תהליך השדרוג מהתחלה ?", Stringz.Notice, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			if (dlgResult == DialogResult.Yes)
 			{
 				Step = 1;
@@ -1039,7 +1039,7 @@ namespace ZenleNo
 
 		private void btn_cert_install_Click(object sender, EventArgs e)
 		{
-			DialogResult dlgResult = MessageBox.Show("האם ברצונך להתקין את התעודה ידנית ?", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+			DialogResult dlgResult = MessageBox.Show("האם ברצונך להתקין את התעודה ידנית ?", Stringz.Notice, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			if (dlgResult == DialogResult.Yes)
 			{
 				DownloadInstallationFile();
@@ -1052,12 +1052,12 @@ namespace ZenleNo
 					bool isCertInstallSuccLocalMachine = InstallCertificate(StoreName.My, StoreLocation.LocalMachine, out certMessage);
 					isCertInstalled = (isCertInstallSuccCurrUser || isCertInstallSuccLocalMachine);
 				}
-				if (isCertInstalled) MessageBox.Show("התעודה הותקנה", "שים לב");
+				if (isCertInstalled) MessageBox.Show("התעודה הותקנה", Stringz.Notice);
 				else
 				{
 					if (!string.IsNullOrEmpty(certMessage))
 					{
-						MessageBox.Show("התעודה לא הותקנה עכב תקלה:\n" + certMessage, "שים לב");
+						MessageBox.Show("התעודה לא הותקנה עכב תקלה:\n" + certMessage, Stringz.Notice);
 					}
 				}
 			}

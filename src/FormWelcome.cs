@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Windows.Forms;
+using ZenleNo.Utility;
 using static ZenleNo.Utility.ConfigManager;
 using static ZenleNo.Utility.Error;
 using static ZenleNo.Utility.Error.ErrorsEnum;
@@ -74,14 +75,14 @@ namespace ZenleNo
         {
             if (CurrentStep == 0)
             {
-                MessageBox.Show("תהליך ההתקנה עוד לא החל, אין צורך לשחזר את התקייה עדיין.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show("תהליך ההתקנה עוד לא החל, אין צורך לשחזר את התקייה עדיין.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
-                var dialogResult = MessageBox.Show("❓ לקוח יקר, האם אתה בטוח שברצונך לשחזר את התקנה הקודמת", "שים לב", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                var dialogResult = MessageBox.Show("❓ לקוח יקר, האם אתה בטוח שברצונך לשחזר את התקנה הקודמת", Stringz.Notice, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dialogResult == DialogResult.No)
                 {
-                    MessageBox.Show("השחזור בוטל.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show("השחזור בוטל.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 else
                 {
@@ -99,11 +100,11 @@ namespace ZenleNo
                                 if (deleteResult && Directory.Exists(originalPath))
                                 {
                                     Utility.CustomExternalResources.SetFallBackSolutionForFailedUpgrade();
-                                    MessageBox.Show($"שחזור התיקייה המקורית {originalPath} הצליח.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                                    MessageBox.Show($"שחזור התיקייה המקורית {originalPath} הצליח.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                                 else
                                 {
-                                    MessageBox.Show($"שחזור התיקייה המקורית {originalPath} לא הצליח.\nשגיאה:{error}", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show($"שחזור התיקייה המקורית {originalPath} לא הצליח.\nשגיאה:{error}", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                                 
                             }
@@ -118,18 +119,18 @@ namespace ZenleNo
             error = string.Empty;
             if (!File.Exists(zipFilename))
             {
-                MessageBox.Show($"קובץ שחזור {zipFilename} לא נמצא בנתיב הצפוי", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show($"קובץ שחזור {zipFilename} לא נמצא בנתיב הצפוי", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
             var result = ExtractZipIntoFolder(zipFilename, parentFolder, out error);
             if (result)
             {
-                MessageBox.Show("שחזור תקיית המקור הצליח.", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show("שחזור תקיית המקור הצליח.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 Log(Utility.Logger.Level.Error, $"Restore done. {zipFilename} -> {parentFolder}.\n{error}", Utility.Error.GetErrorId(CouldNotRestore));
             }
             else
             {
-                MessageBox.Show($"שחזור תיקיית המקור נכשל.\n{error}", "שים לב", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show($"שחזור תיקיית המקור נכשל.\n{error}", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Log(Utility.Logger.Level.Error, $"Could not restore original folder.\n{error}", Utility.Error.GetErrorId(CouldNotRestore));
             }
             return result;
