@@ -99,7 +99,7 @@ namespace ZenleNo
                             {
                                 if (deleteResult && Directory.Exists(originalPath))
                                 {
-                                    Utility.CustomExternalResources.SetFallBackSolutionForFailedUpgrade();
+                                    CustomExternalResources.SetFallBackSolutionForFailedUpgrade();
                                     MessageBox.Show($"שחזור התיקייה המקורית {originalPath} הצליח.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                                 else
@@ -126,12 +126,12 @@ namespace ZenleNo
             if (result)
             {
                 MessageBox.Show("שחזור תקיית המקור הצליח.", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                Log(Utility.Logger.Level.Error, $"Restore done. {zipFilename} -> {parentFolder}.\n{error}", Utility.Error.GetErrorId(CouldNotRestore));
+                Log(Logger.Level.Error, $"Restore done. {zipFilename} -> {parentFolder}.\n{error}", GetErrorId(CouldNotRestore));
             }
             else
             {
                 MessageBox.Show($"שחזור תיקיית המקור נכשל.\n{error}", Stringz.Notice, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                Log(Utility.Logger.Level.Error, $"Could not restore original folder.\n{error}", Utility.Error.GetErrorId(CouldNotRestore));
+                Log(Logger.Level.Error, $"Could not restore original folder.\n{error}", GetErrorId(CouldNotRestore));
             }
             return result;
         }
