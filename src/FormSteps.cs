@@ -364,6 +364,7 @@ namespace ZenleNo
 			{
 				string baseAppFolder = System.AppContext.BaseDirectory;
 				ConfigManager.DownloadedUpgradeZipFile = Path.Combine(baseAppFolder, "Jalnelix_Desktop_Setup.zip");
+				ConfigManager.SaveKey("DownloadedInstallationFile", ConfigManager.DownloadedUpgradeZipFile);
 
 				if (File.Exists(ConfigManager.DownloadedUpgradeZipFile))
 				{

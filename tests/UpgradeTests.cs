@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -85,6 +86,7 @@ namespace ZenleNo.Tests
                 File.WriteAllText(local, "cut short");
                 Assert.True((bool)Call(form, "DownloadInstallationFile", new object[0]));
                 Assert.Equal(File.ReadAllBytes(server.Package), File.ReadAllBytes(local));
+                Assert.Equal(local, ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["DownloadedInstallationFile"].Value); // read again at a resumed start
 
                 using (var stale = File.Create(local))
                     stale.SetLength(100000001);
